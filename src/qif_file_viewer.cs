@@ -129,6 +129,7 @@ namespace qif_file_viewer
 		
 		public static Point windowLocation = new Point(5, 5);
 		public static FormStartPosition dialogStartPosition = FormStartPosition.CenterParent;
+		public static string productTitle = "QIF <-> CSV converter for MS Money 2001";
 		string filename;
 
 		private System.Windows.Forms.DataGrid dataGrid;
