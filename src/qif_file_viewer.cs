@@ -12,7 +12,7 @@ namespace qif_file_viewer
 
 	/// <summary>
 	/// Asks for the account type when the file does not state it. It sets the parent's public radio
-	/// button and then disposes itself.
+	/// button and then closes itself.
 	/// </summary>
 	public class DecisionBox : System.Windows.Forms.Form
 	{
@@ -85,13 +85,13 @@ namespace qif_file_viewer
 		private void buttonBank_Click(object sender, System.EventArgs e)
 		{
 			parent.radioButtonBank.Checked = true;
-			Dispose();
+			Close();
 		}
 
 		private void buttonInvestment_Click(object sender, System.EventArgs e)
 		{
 			parent.radioButtonInvestment.Checked = true;
-			Dispose();
+			Close();
   		}
 	}
 	
@@ -186,6 +186,8 @@ namespace qif_file_viewer
 				ColumnStyles.Add(ColumnStyle); 
 			}
 			dataGrid.TableStyles.Add(dataGridTableStyle1);
+			// Mono's DataGrid.OnLeave needs a data source, so the grid starts on an empty table.
+			dataGrid.DataSource = new DataView(new DataTable("myTable"));
 			Location = windowLocation;
 			StartPosition = FormStartPosition.Manual;
 			OpenAboutDialog();
@@ -353,6 +355,13 @@ namespace qif_file_viewer
 					movePriceTotalFromMemoToFields(); 
 				
 				dataSetIsFilled = true;
+				// Mono's DataGrid draws only as many styles as are bound, so the grid style keeps
+				// just the styles of the loaded table's columns, in their order.
+				DataGridTableStyle tableStyle = dataGrid.TableStyles["myTable"];
+				tableStyle.GridColumnStyles.Clear();
+				foreach (DataGridColumnStyle columnStyle in ColumnStyles)
+					if (ds.Tables["myTable"].Columns.Contains(columnStyle.MappingName))
+						tableStyle.GridColumnStyles.Add(columnStyle);
 				dataGrid.DataSource = ds.Tables["myTable"].DefaultView;
 			}
 		}

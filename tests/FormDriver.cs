@@ -37,7 +37,7 @@ sealed class FormDriver : IDisposable
 	{
 		foreach (Form dialog in new ArrayList(Application.OpenForms))
 		{
-			if (! dialog.Modal || ! dialog.Visible || dialog.DialogResult != DialogResult.None)
+			if (! dialog.Modal || ! dialog.Visible)
 				continue;
 			string name = dialog.GetType().Name;
 			Answered.Add(name + (Form != null && Form.Visible ? " over main window" : " before main window"));
