@@ -115,7 +115,9 @@ sealed class FormDriver : IDisposable
 		Configuration config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
 		config.AppSettings.Settings[key].Value = value;
 		config.Save();
-		ConfigurationManager.RefreshSection("appSettings");
+		// Mono's RefreshSection does nothing, so its cached configuration is dropped instead.
+		object configSystem = typeof(ConfigurationManager).GetProperty("ConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null, null);
+		configSystem.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(configSystem, null);
 	}
 
 	public void Dispose()
