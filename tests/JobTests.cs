@@ -74,7 +74,7 @@ public class JobTests
 			driver.Open("buttonOpenCSV", FormDriver.TempFile(".csv", "Number,Price,\n1,2,\n"));
 			Assert.StartsWith("File error. Ensure the CSV file has column headers", driver.Messages.Single());
 			Assert.Equal("Number, Date, Payee, Payment, Deposit, Memo, Category, Unknown", driver.Status);
-			Assert.Equal(0, driver.Grid.Columns.Count);
+			Assert.Empty(driver.Grid.Columns);
 		}
 	}
 
@@ -85,7 +85,7 @@ public class JobTests
 		{
 			driver.Open("buttonOpenQIF", FormDriver.TempFile(".qif", null));
 			Assert.Equal(new[] { "File error. Ensure file is not opened with any other application and try again." }, driver.Messages);
-			Assert.Equal(0, driver.Grid.Columns.Count);
+			Assert.Empty(driver.Grid.Columns);
 			Assert.Equal("File name appears here", FormDriver.Find<TextBox>(driver.Form, "textBoxFileName").Text);
 		}
 	}
