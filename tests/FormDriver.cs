@@ -65,12 +65,7 @@ sealed class FormDriver : IDisposable
 
 	static object Field(object owner, string name)
 	{
-		for (Type t = owner.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo field = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-			if (field != null) return field.GetValue(owner);
-		}
-		throw new MissingFieldException(name);
+		return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 	}
 
 	public void Click(string buttonName)
