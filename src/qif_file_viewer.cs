@@ -204,14 +204,18 @@ namespace qif_file_viewer
 				MessageBox.Show("Please select the type of account that was opened using the radio buttons. Then save the file.");
 				return;
 			}
+			if (! dataSetIsFilled)
+			{
+				MessageBox.Show("Please open a QIF or CSV file. Then save the file.");
+				return;
+			}
 			// Lists the other format first so the default save type is the conversion target.
 			if (! openingCSV)
 				saveFileDialog.Filter = this.CSV_files_ext + "|" + this.QIF_files_ext + "|All files (*.*)|*.*";
 			else
 				saveFileDialog.Filter = this.QIF_files_ext + "|" + this.CSV_files_ext + "|All files (*.*)|*.*";
 			
-			saveFileDialog.ShowDialog();
-			if(string.Empty != saveFileDialog.FileName)
+			if(DialogResult.OK == saveFileDialog.ShowDialog() && string.Empty != saveFileDialog.FileName)
 			{
 				// FileMode.Create overwrites an existing file.
 				FileStream fs = new FileStream(saveFileDialog.FileName, FileMode.Create);
@@ -236,8 +240,9 @@ namespace qif_file_viewer
 				else
 					headersToUse = InvestmentColumnNames;
 
-			    // The header row is written only for names ending in lowercase ".csv".
-			    if (saveFileDialog.FileName.EndsWith(".csv"))
+			    // The header row is written only for a QIF source saved under a name ending in
+			    // lowercase ".csv".
+			    if (null != headersToUse && saveFileDialog.FileName.EndsWith(".csv"))
 			    {
 				    foreach (string columnName in headersToUse)
 				    {
@@ -264,9 +269,9 @@ namespace qif_file_viewer
 							sb.Append(item.ToString().Replace(",", string.Empty)); 
 						}
 						
-						// When the setting is "true", only rows whose joined text contains
-						// lowercase "price" are written.
-						if (! doNotWriteRecordsWithPriceInMemo || sb.ToString().Contains("price"))
+						// When the setting is "true", rows whose joined text contains lowercase
+						// "price" are not written.
+						if (! doNotWriteRecordsWithPriceInMemo || ! sb.ToString().Contains("price"))
 							writer.WriteLine(sb);
 					}
 					else
@@ -290,12 +295,12 @@ namespace qif_file_viewer
 							{
 								if (i == dateColumnNumber)
 								{
-									// Writes the QIF date with an apostrophe before the year.
-									// Under a culture whose short date is "3/14/2001", this gives
-									// "D3/14'2001".
+									// Writes the QIF date with an apostrophe in place of the
+									// culture's last date separator. Under a culture whose short
+									// date is "3/14/2001", this gives "D3/14'2001".
 									System.DateTime dt = (DateTime)r[dateColumnNumber];
 									string dts = dt.Date.ToShortDateString();
-									int x = dts.LastIndexOf("/");
+									int x = dts.LastIndexOf(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator);
 									writer.WriteLine("D" + dts.Remove(x, 1).Insert(x, "'"));
 								}
 								else

@@ -5,6 +5,7 @@ using System.Configuration;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,8 +15,9 @@ using qif_file_viewer;
 
 /// <summary>
 /// Builds the real qifcsvForm as Main does and shows it; every modal dialog it opens is answered
-/// from Application.Idle: the About dialog by its button, DecisionBox by AccountChoice, a message
-/// box by OK (its text kept in Messages), a file dialog by Cancel (FileName set beforehand).
+/// from Application.Idle: the About dialog by its button, DecisionBox by AccountChoice (null closes
+/// it), a message box by OK (its text kept in Messages), the save dialog by its Save button unless
+/// CancelSaveDialog, any other dialog by Cancel (a file dialog's FileName is set beforehand).
 /// </summary>
 sealed class FormDriver : IDisposable
 {
@@ -23,6 +25,7 @@ sealed class FormDriver : IDisposable
 	public readonly List<string> Answered = new List<string>();
 	public readonly List<string> Messages = new List<string>();
 	public string AccountChoice = "buttonBank";
+	public bool CancelSaveDialog;
 	public Action<AboutDialog> OnAbout;
 
 	public FormDriver()
@@ -46,13 +49,15 @@ sealed class FormDriver : IDisposable
 				if (OnAbout != null) OnAbout((AboutDialog)dialog);
 				Find<Button>(dialog, "OKButton").PerformClick();
 			}
-			else if (dialog is DecisionBox)
+			else if (dialog is DecisionBox && AccountChoice != null)
 				Find<Button>(dialog, AccountChoice).PerformClick();
 			else if (name == "MessageBoxForm")
 			{
 				Messages.Add((string)Field(dialog, "msgbox_text"));
 				dialog.DialogResult = DialogResult.OK;
 			}
+			else if (dialog.Text == "Save As" && ! CancelSaveDialog)
+				dialog.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
 			else
 				dialog.DialogResult = DialogResult.Cancel;
 		}

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -93,7 +95,7 @@ public class JobTests
 	[Theory]
 	[InlineData(".csv", "false", "Number,Date,Payee,Payment,Deposit,Memo,Category,Unknown,|,3/14/2001 12:00:00 AM,Shop,12.50,,ab,,|,3/15/2001 12:00:00 AM,,,1040.00,price 5,,")]
 	[InlineData(".txt", "false", ",3/14/2001 12:00:00 AM,Shop,12.50,,ab,,|,3/15/2001 12:00:00 AM,,,1040.00,price 5,,")]
-	[InlineData(".csv", "true", "Number,Date,Payee,Payment,Deposit,Memo,Category,Unknown,|,3/15/2001 12:00:00 AM,,,1040.00,price 5,,")]
+	[InlineData(".csv", "true", "Number,Date,Payee,Payment,Deposit,Memo,Category,Unknown,|,3/14/2001 12:00:00 AM,Shop,12.50,,ab,,")]
 	public void SaveQifAsCsvJoinsEachRecordsValues(string extension, string doNotWriteRecordsWithPriceInMemo, string expectedLines)
 	{
 		FormDriver.SetSetting("doNotWriteRecordsWithPriceInMemo", doNotWriteRecordsWithPriceInMemo);
@@ -119,20 +121,36 @@ public class JobTests
 		using (FormDriver driver = new FormDriver())
 		{
 			driver.Open("buttonOpenCSV", FormDriver.TempFile(".csv", BankCsv));
-			string saved = FormDriver.TempFile(".qif", null);
-			driver.Save(saved);
-			Assert.Equal(new[] { "!Type:Bank", "X101", "D3/14'2001", "PShop", "T-12.50", "Mlunch", "^", "D3/15'2001", "T40.00", "^" }, File.ReadAllLines(saved));
+			string[] expected = { "!Type:Bank", "X101", "D3/14'2001", "PShop", "T-12.50", "Mlunch", "^", "D3/15'2001", "T40.00", "^" };
+			string saved = null;
+			foreach (string extension in new[] { ".qif", ".csv" })
+			{
+				saved = FormDriver.TempFile(extension, null);
+				driver.Save(saved);
+				Assert.Equal(expected, File.ReadAllLines(saved));
+			}
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			driver.Save(saved = FormDriver.TempFile(".qif", null));
+			Assert.Equal("D14.03'2001", File.ReadAllLines(saved)[2]);
+			// A cancelled save dialog writes nothing, not even over the last file saved.
+			File.WriteAllText(saved, "kept");
+			driver.CancelSaveDialog = true;
+			driver.Click("buttonSave");
+			Assert.Equal("kept", File.ReadAllText(saved));
 		}
 	}
 
 	[Fact]
-	public void SaveWithNoAccountTypeAsksForItAndWritesNothing()
+	public void SaveWithNoAccountTypeOrNoFileLoadedAsksForItAndWritesNothing()
 	{
 		using (FormDriver driver = new FormDriver())
 		{
 			string saved = FormDriver.TempFile(".csv", null);
 			driver.Save(saved);
-			Assert.Equal(new[] { "Please select the type of account that was opened using the radio buttons. Then save the file." }, driver.Messages);
+			// With an account type but no file loaded.
+			driver.Form.radioButtonBank.Checked = true;
+			driver.Save(saved);
+			Assert.Equal(new[] { "Please select the type of account that was opened using the radio buttons. Then save the file.", "Please open a QIF or CSV file. Then save the file." }, driver.Messages);
 			Assert.False(File.Exists(saved));
 		}
 	}
