@@ -356,7 +356,8 @@ namespace qif_file_viewer
 					return;
 				}
 			
-				if (System.Configuration.ConfigurationManager.AppSettings["movePriceTotalFromMemoToFields"].ToString().Equals("true"))  
+				// The memo, Price and Total columns it uses are the investment account's.
+				if (System.Configuration.ConfigurationManager.AppSettings["movePriceTotalFromMemoToFields"].ToString().Equals("true") && radioButtonInvestment.Checked)  
 					movePriceTotalFromMemoToFields(); 
 				
 				dataSetIsFilled = true;
@@ -391,14 +392,15 @@ namespace qif_file_viewer
 				if (null != fs) fs.Close();
 				return dataSet;
 			}
-			// For QIF this consumes the "!Type:" header, which sets the account type and comes
-			// back empty. For CSV it is the header row.
-			string line = getNextLine(reader);
+			// For QIF this consumes only a "!Type:" header, which sets the account type and comes
+			// back empty; a file without one keeps its first line for the records. For CSV it is
+			// the header row.
+			string line = (openingCSV || '!' == reader.Peek()) ? getNextLine(reader) : string.Empty;
 
 			string[] columnNames = null;
 			string[] categoryNames = null;
 			// The dialog is shown only when the file header did not set the account type. If it
-			// closes without a choice, neither type is set.
+			// closes without a choice, neither type is set and nothing is loaded.
 			if (! radioButtonInvestment.Checked && ! radioButtonBank.Checked)
 			{
 				DecisionBox db = new DecisionBox(this);
@@ -414,6 +416,13 @@ namespace qif_file_viewer
 			{
 				columnNames = InvestmentColumnNames;
 				categoryNames = InvestmentCategoryNames;
+			}
+			else
+			{
+				dataSet.DataSetName = "FileError";
+				reader.Close();
+				fs.Close();
+				return dataSet;
 			}
 			foreach (string s in columnNames)
 			{
@@ -506,9 +515,8 @@ namespace qif_file_viewer
 					dataRow = dataTable.NewRow();  
 					foreach (string csvHeader in CSVHeaders)
 					{
-						// Each value is taken from the position its header has in the account's
-						// column list, not its position in the file, so the CSV columns must
-						// follow that order.
+						// Each value is taken from its header's position in the file and stored in
+						// the column that header names in the account's column list.
 						int columnIndex = System.Array.IndexOf(columnNames, csvHeader);
 						if (-1 == columnIndex) //unknown header
 						{
@@ -526,8 +534,9 @@ namespace qif_file_viewer
 							return dataSet;
 						}
 						// Empty cells leave the field as DBNull.
-						if (! string.IsNullOrEmpty(itemArray[columnIndex]))
-							dataRow[columnIndex] = itemArray[columnIndex];
+						string item = itemArray[System.Array.IndexOf(CSVHeaders, csvHeader)];
+						if (! string.IsNullOrEmpty(item))
+							dataRow[columnIndex] = item;
 					}
 					dataTable.Rows.Add(dataRow);
 				}
@@ -590,7 +599,8 @@ namespace qif_file_viewer
 		{
 			radioButtonBank.Enabled = false;
 			radioButtonInvestment.Enabled = false;
-			if (null != ds)
+			// After a failed open ds holds no table.
+			if (null != ds && ds.Tables.Contains("myTable"))
 			{
 				string[] columnNames = null;
 				if (radioButtonBank.Checked) 
@@ -630,13 +640,13 @@ namespace qif_file_viewer
 				{
 					s = s.Substring(indexOfPrice);
 					string[] components = s.Split(new char[]{' '});
-					if (components[0].ToLower().Equals("price"))
+					if (components.Length > 1 && components[0].ToLower().Equals("price"))
 					{
 						memoColumn = getColumnNumber(InvestmentCategoryNames, "I");
 						r[memoColumn] = components[1];
 					}	
 
-					if (components[2].ToLower().Equals("total"))
+					if (components.Length > 3 && components[2].ToLower().Equals("total"))
 					{
 						memoColumn = getColumnNumber(InvestmentCategoryNames, "T");
 						r[memoColumn] = components[3];

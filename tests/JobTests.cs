@@ -65,6 +65,9 @@ public class JobTests
 			driver.Open("buttonOpenCSV", FormDriver.TempFile(".csv", "Date,Activity,Investment,Price,Quantity,Total,Memo,Category,\n1/2/2001,Buy,ACME,10,5,50.00,memo,\n"));
 			Assert.Contains("DecisionBox over main window", driver.Answered);
 			Assert.Equal(new object[] { new DateTime(2001, 1, 2), "Buy", "ACME", "10", "5", "50.00", "memo", DBNull.Value }, driver.Grid.Rows[0].ItemArray);
+			// Only some of the account's headers, in another order.
+			driver.Open("buttonOpenCSV", FormDriver.TempFile(".csv", "Memo,Date,\nmemo,1/2/2001\n"));
+			Assert.Equal(new object[] { new DateTime(2001, 1, 2), DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, "memo", DBNull.Value }, driver.Grid.Rows[0].ItemArray);
 		}
 	}
 
@@ -89,6 +92,8 @@ public class JobTests
 			Assert.Equal(new[] { "File error. Ensure file is not opened with any other application and try again." }, driver.Messages);
 			Assert.Empty(driver.Grid.Columns);
 			Assert.Equal("File name appears here", FormDriver.Find<TextBox>(driver.Form, "textBoxFileName").Text);
+			driver.Open("buttonOpenQIF", FormDriver.TempFile(".qif", BankQif));
+			Assert.Equal(2, driver.Grid.Rows.Count);
 		}
 	}
 
@@ -163,9 +168,11 @@ public class JobTests
 		{
 			using (FormDriver driver = new FormDriver())
 			{
-				driver.Open("buttonOpenQIF", FormDriver.TempFile(".qif", "!Type:Invst\nD1/2'2001\nMBuy price 12.5 total 125\n^\n"));
+				driver.Open("buttonOpenQIF", FormDriver.TempFile(".qif", "!Type:Invst\nD1/2'2001\nMBuy price 12.5 total 125\n^\nMSell price 3\n^\n"));
 				Assert.Equal("12.5", driver.Grid.Rows[0]["Price"]);
 				Assert.Equal("125", driver.Grid.Rows[0]["Total"]);
+				Assert.Equal("3", driver.Grid.Rows[1]["Price"]);
+				Assert.Equal(DBNull.Value, driver.Grid.Rows[1]["Total"]);
 			}
 		}
 		finally

@@ -14,11 +14,16 @@ public class MonoFaultTests
 	{
 		using (FormDriver driver = new FormDriver())
 		{
+			string path = FormDriver.TempFile(".qif", "NBuy\nYACME\n^\nNSell\nYACME\n^\n");
+			driver.AccountChoice = null;
+			driver.Open("buttonOpenQIF", path);
+			Assert.Empty(driver.Grid.Columns);
 			driver.AccountChoice = "buttonInvestment";
-			driver.Open("buttonOpenQIF", FormDriver.TempFile(".qif", "NBuy\nYACME\n^\nNSell\nYACME\n^\n"));
+			driver.Open("buttonOpenQIF", path);
 			Assert.Contains("DecisionBox over main window", driver.Answered);
 			Assert.True(driver.Form.radioButtonInvestment.Checked);
 			Assert.Equal("Added 2 records.", driver.Status);
+			Assert.Equal("Buy", driver.Grid.Rows[0]["Activity"]);
 			string saved = FormDriver.TempFile(".csv", null);
 			driver.Save(saved);
 			Assert.True(File.Exists(saved), "Save File no longer takes a click");
