@@ -162,13 +162,13 @@ namespace qif_file_viewer
 
 		private void webLinkLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			string helpString = string.Format("http://homepage.example/main.html");
+			string helpString = "http://homepage.example/main.html";
 			Help.ShowHelp(parent,helpString);
 			parent.setStatusLine(helpString);
 		}
 		public void payLinkLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			string helpString = string.Format("https://www.paypal.com/cgi-bin/webscr?cmd=_xclick&business=author@mailhost.example&item_name=Software&no_shipping=1");
+			string helpString = "https://www.paypal.com/cgi-bin/webscr?cmd=_xclick&business=author@mailhost.example&item_name=Software&no_shipping=1";
 			Help.ShowHelp(parent,helpString);
 			parent.setStatusLine(helpString);
 		}

@@ -221,8 +221,6 @@ namespace qif_file_viewer
 				FileStream fs = new FileStream(saveFileDialog.FileName, FileMode.Create);
                 StreamWriter writer = new StreamWriter(fs);
 
-				int rowCount = ds.Tables["myTable"].Rows.Count;
-
 				StringBuilder sb = new StringBuilder();
 				
 				string[] headersToUse = null;
@@ -251,9 +249,9 @@ namespace qif_file_viewer
 				    writer.WriteLine(sb);
 			    }
 
-				// The key must be present in the application config; ToString on a missing key
+				// The key must be present in the application config; Equals on a missing key
 				// throws.
-				bool doNotWriteRecordsWithPriceInMemo = System.Configuration.ConfigurationManager.AppSettings["doNotWriteRecordsWithPriceInMemo"].ToString().Equals("true"); 
+				bool doNotWriteRecordsWithPriceInMemo = System.Configuration.ConfigurationManager.AppSettings["doNotWriteRecordsWithPriceInMemo"].Equals("true"); 
 				
 				foreach ( DataRow r in ds.Tables["myTable"].Rows)
 				{
@@ -307,7 +305,7 @@ namespace qif_file_viewer
 								{
 									// Payments are stored without their sign, so the minus is put
 									// back here; Payment "12.50" is written as "T-12.50".
-									if ("Payment" == columnNames[i].ToString())
+									if ("Payment" == columnNames[i])
 									{
 										sColumnValue = "-" + sColumnValue;
 									}
@@ -357,7 +355,7 @@ namespace qif_file_viewer
 				}
 			
 				// The memo, Price and Total columns it uses are the investment account's.
-				if (System.Configuration.ConfigurationManager.AppSettings["movePriceTotalFromMemoToFields"].ToString().Equals("true") && radioButtonInvestment.Checked)  
+				if (System.Configuration.ConfigurationManager.AppSettings["movePriceTotalFromMemoToFields"].Equals("true") && radioButtonInvestment.Checked)  
 					movePriceTotalFromMemoToFields(); 
 				
 				dataSetIsFilled = true;
@@ -574,9 +572,7 @@ namespace qif_file_viewer
 		}
         private int getColumnNumber(string[] categories, string category)
 		{
-			int columnNumber = -1;
-			columnNumber = System.Array.IndexOf(categories, category);
-			return columnNumber;
+			return System.Array.IndexOf(categories, category);
 		}
 
 		private void buttonOpenCSV_Click(object sender, System.EventArgs e)
