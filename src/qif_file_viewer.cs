@@ -626,26 +626,26 @@ namespace qif_file_viewer
 		/// </summary>
 		private void movePriceTotalFromMemoToFields()
 		{
-			int memoColumn;
+			int columnNumber;
 			foreach (DataRow r in ds.Tables["myTable"].Rows)
 			{
-				memoColumn = getColumnNumber(InvestmentCategoryNames, "M");
-				string s = r[memoColumn].ToString().ToLower(); 
+				columnNumber = getColumnNumber(InvestmentCategoryNames, "M");
+				string s = r[columnNumber].ToString().ToLower(); 
 				int indexOfPrice = s.IndexOf("price");
 				if (indexOfPrice>0)
 				{
 					s = s.Substring(indexOfPrice);
-					string[] components = s.Split(new char[]{' '});
-					if (components.Length > 1 && components[0].ToLower().Equals("price"))
+					string[] words = s.Split(new char[]{' '});
+					if (words.Length > 1 && words[0].ToLower().Equals("price"))
 					{
-						memoColumn = getColumnNumber(InvestmentCategoryNames, "I");
-						r[memoColumn] = components[1];
+						columnNumber = getColumnNumber(InvestmentCategoryNames, "I");
+						r[columnNumber] = words[1];
 					}	
 
-					if (components.Length > 3 && components[2].ToLower().Equals("total"))
+					if (words.Length > 3 && words[2].ToLower().Equals("total"))
 					{
-						memoColumn = getColumnNumber(InvestmentCategoryNames, "T");
-						r[memoColumn] = components[3];
+						columnNumber = getColumnNumber(InvestmentCategoryNames, "T");
+						r[columnNumber] = words[3];
 					}	
 				}	
 			}
