@@ -101,10 +101,10 @@ namespace qif_file_viewer
  		string QIF_files_ext = "QIF files (*.qif)|*.qif";
 		       
 		string[] InvestmentColumnNames = { "Date", "Activity", "Investment", "Price", "Quantity", "Total", "Memo", "Category" };
-		string[] InvestmentCategoryNames = { "D", "N", "Y", "I", "Q", "T", "M", "L" };
+		string[] InvestmentFieldCodes = { "D", "N", "Y", "I", "Q", "T", "M", "L" };
 		        
 		string[] BankColumnNames = { "Number", "Date", "Payee", "Payment", "Deposit", "Memo", "Category", "Unknown" };
-		string[] BankCategoryNames = { "X", "D", "P", "T", "T", "M", "L", "C" };
+		string[] BankFieldCodes = { "X", "D", "P", "T", "T", "M", "L", "C" };
 		        
 		string[] ColumnNames = { "Number", "Date", "Activity", "Payee", "Investment", "Price", "Quantity", "Payment", "Deposit", "Total", "Memo", "Category", "Unknown" };
 		/// <summary>
@@ -112,7 +112,7 @@ namespace qif_file_viewer
 		/// a lookup by code finds only the first; the QIF reader redirects "T" values by sign and
 		/// account type.
 		/// </summary>
-		string[] CategoryNames = { "X", "D", "N", "P", "Y", "I", "Q", "T", "T", "T", "M", "L", "C" };
+		string[] FieldCodes = { "X", "D", "N", "P", "Y", "I", "Q", "T", "T", "T", "M", "L", "C" };
 		int[] ColumnWidths = { 50, 80, 100, 100, 200, 80, 50, 50, 50, 50, 300, 300, 50 };
 
 		DataSet ds;
@@ -166,7 +166,7 @@ namespace qif_file_viewer
 
 			// Index in the combined column list; each account radio button replaces it with that
 			// account's own date index (Bank 1, Investment 0).
-			dateColumnNumber = System.Array.IndexOf(CategoryNames, "D");
+			dateColumnNumber = System.Array.IndexOf(FieldCodes, "D");
 
 			DataGridTableStyle dataGridTableStyle1 = new DataGridTableStyle();
 			dataGridTableStyle1.MappingName = "myTable";
@@ -275,16 +275,16 @@ namespace qif_file_viewer
 					else
 					{
 						string[] columnNames = null;
-						string[] categoryNames = null;
+						string[] fieldCodes = null;
 						if (radioButtonBank.Checked) 
 						{ 
 							columnNames = BankColumnNames; 
-							categoryNames = BankCategoryNames; 
+							fieldCodes = BankFieldCodes; 
 						}
 						else if (radioButtonInvestment.Checked)
 						{
 							columnNames = InvestmentColumnNames;
-							categoryNames = InvestmentCategoryNames;
+							fieldCodes = InvestmentFieldCodes;
 						}
 						for (int i = 0; i < columnNames.Length; i++)
 						{
@@ -309,7 +309,7 @@ namespace qif_file_viewer
 									{
 										sColumnValue = "-" + sColumnValue;
 									}
-									writer.WriteLine(categoryNames[i] + sColumnValue);
+									writer.WriteLine(fieldCodes[i] + sColumnValue);
 								}
 							}							
 						}
@@ -396,7 +396,7 @@ namespace qif_file_viewer
 			string line = (openingCSV || '!' == reader.Peek()) ? getNextLine(reader) : string.Empty;
 
 			string[] columnNames = null;
-			string[] categoryNames = null;
+			string[] fieldCodes = null;
 			// The dialog is shown only when the file header did not set the account type. If it
 			// closes without a choice, neither type is set and nothing is loaded.
 			if (! radioButtonInvestment.Checked && ! radioButtonBank.Checked)
@@ -408,12 +408,12 @@ namespace qif_file_viewer
 			if (radioButtonBank.Checked) 
 			{ 
 				columnNames = BankColumnNames; 
-				categoryNames = BankCategoryNames; 
+				fieldCodes = BankFieldCodes; 
 			}
 			else if (radioButtonInvestment.Checked)
 			{
 				columnNames = InvestmentColumnNames;
-				categoryNames = InvestmentCategoryNames;
+				fieldCodes = InvestmentFieldCodes;
 			}
 			else
 			{
@@ -458,7 +458,7 @@ namespace qif_file_viewer
 							// codes not in the account's list are skipped.
 							string columnToken        = line.Substring(0,1);
 							line = line.Substring(1, (line.Length -1));
-							int columnIndex = getColumnNumber(categoryNames, columnToken);
+							int columnIndex = getColumnNumber(fieldCodes, columnToken);
 							if (-1 != columnIndex)
 							{
 								// "T" values are split by sign for bank accounts: "T-12.50" goes
@@ -570,9 +570,9 @@ namespace qif_file_viewer
 			
 			return line;
 		}
-        private int getColumnNumber(string[] categories, string category)
+        private int getColumnNumber(string[] fieldCodes, string fieldCode)
 		{
-			return System.Array.IndexOf(categories, category);
+			return System.Array.IndexOf(fieldCodes, fieldCode);
 		}
 
 		private void buttonOpenCSV_Click(object sender, System.EventArgs e)
@@ -586,7 +586,7 @@ namespace qif_file_viewer
 		{
 			if (radioButtonBank.Checked)
 			{
-				dateColumnNumber = System.Array.IndexOf(BankCategoryNames, "D");
+				dateColumnNumber = System.Array.IndexOf(BankFieldCodes, "D");
 				if (! unusedColumnsRemoved)
 					removeUnusedColumns();			
 			}
@@ -629,7 +629,7 @@ namespace qif_file_viewer
 			int columnNumber;
 			foreach (DataRow r in ds.Tables["myTable"].Rows)
 			{
-				columnNumber = getColumnNumber(InvestmentCategoryNames, "M");
+				columnNumber = getColumnNumber(InvestmentFieldCodes, "M");
 				string s = r[columnNumber].ToString().ToLower(); 
 				int indexOfPrice = s.IndexOf("price");
 				if (indexOfPrice>0)
@@ -638,13 +638,13 @@ namespace qif_file_viewer
 					string[] words = s.Split(new char[]{' '});
 					if (words.Length > 1 && words[0].ToLower().Equals("price"))
 					{
-						columnNumber = getColumnNumber(InvestmentCategoryNames, "I");
+						columnNumber = getColumnNumber(InvestmentFieldCodes, "I");
 						r[columnNumber] = words[1];
 					}	
 
 					if (words.Length > 3 && words[2].ToLower().Equals("total"))
 					{
-						columnNumber = getColumnNumber(InvestmentCategoryNames, "T");
+						columnNumber = getColumnNumber(InvestmentFieldCodes, "T");
 						r[columnNumber] = words[3];
 					}	
 				}	
@@ -659,7 +659,7 @@ namespace qif_file_viewer
 		{
 			if (radioButtonInvestment.Checked)
 			{
-				dateColumnNumber = System.Array.IndexOf(InvestmentCategoryNames, "D");
+				dateColumnNumber = System.Array.IndexOf(InvestmentFieldCodes, "D");
 				if (! unusedColumnsRemoved)
 					removeUnusedColumns();			
 			}
